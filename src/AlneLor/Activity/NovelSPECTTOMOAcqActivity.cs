@@ -1,6 +1,5 @@
 using NovelBusInterface;
 using NovelComplexAcqActivity;
-using NovelDBDefine.ScanDB;
 using NovelGeneralActivity;
 using NovelImageInterface;
 using NovelLogManagement;
@@ -9,30 +8,21 @@ using NovelSCRC;
 using NovelSPECTAcqDefine;
 using NovelSPECTAcqParamControl;
 using NovelSPECTAcqParamControl.MainParamCtrls;
-using NovelSPECTAcqParamControl.MainParamCtrls.Dictionary;
 using NovelSPECTAcqParamControl.MainParamCtrls.Models;
 using NovelSPECTAcqParamControl.MainParamCtrls.Utils;
-using NovelSPECTAcqParamControl.MainParamCtrls.ViewModels;
-using NovelSPECTAcqParamControl.NovelCTParamCtrls.Models;
 using NovelSPECTAcqParamControl.NovelCTParamCtrls.Utils;
-using NovelSPECTAcqParamControl.NovelCTParamCtrls.ViewModels;
 using NovelSPECTAcqParamControl.Other;
-using NovelSPECTAcqParamControl.Other.Models;
-using NovelSPECTAcqParamControl.Other.ViewModels;
 using System;
 using System.IO;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Threading;
 using NovelSPECTScanGeneralControl;
-using NovelSPECTScanImageControl;
 using NovelImageObjectNS;
-using NovelDBDefine;
-using AlneLor.Control;
 using NovelDBDefine.DTO.Scan;
-using NovelSPECTScanImageController.ViewModels;
 using NovelImageControllerNS;
 using Google.Protobuf;
+using RENVORA.Mcsf.SPECTCore.Acquisition.Param;
 
 namespace AlneLor.Activity
 {

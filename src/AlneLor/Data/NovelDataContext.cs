@@ -1,4 +1,3 @@
-using TelnoVikAcqDefine;
 using System.Collections.Generic;
 using System.ComponentModel;
 

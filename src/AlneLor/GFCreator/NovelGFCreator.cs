@@ -1,7 +1,5 @@
-using NovelLogManagement;
 using AlneLor.Activity;
 using NovelGeneralCreatorNS;
-using NovelSPECTAcqDefine;
 
 namespace AlneLor.GFCreator
 {

@@ -2,7 +2,6 @@ using NovelConfigurationManager;
 using AlneLor.Data;
 using System;
 using RENVORA.Mcsf.SPECTCore.Acquisition.Param;
-using USTieredConfigurationNS;
 
 namespace AlneLor.Utilities
 {

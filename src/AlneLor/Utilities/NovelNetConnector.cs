@@ -2,8 +2,6 @@ using System;
 using NovelMedicalPlatformConfigNS;
 using System.IO;
 using System.Runtime.InteropServices;
-using NovelLogManagement;
-using RENVORA.Mcsf.SPECTCore.Ipc.Acquisition;
 
 namespace AlneLor.Utilities
 {

@@ -1,4 +1,6 @@
+using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using AlneLor.Activity;
 using NovelBusInterface;
@@ -42,6 +44,14 @@ namespace AlneLor.Tests
         public ScanAdvanceSettingControl Advanced
         {
             get { return Activity.ActivityPanel.OfType<ScanAdvanceSettingControl>().Single(); }
+        }
+
+        /// <summary>
+        /// A new empty folder.
+        /// </summary>
+        public static string NewFolder()
+        {
+            return Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "AlneLor.Tests", Guid.NewGuid().ToString("N"))).FullName;
         }
 
         public void OnSendBusMessage(string strMessageID, BusMessage message, INovelActivity activity)

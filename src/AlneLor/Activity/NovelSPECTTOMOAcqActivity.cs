@@ -362,9 +362,9 @@ namespace AlneLor.Activity
         /// <returns></returns>
         public override bool SaveActivityParam(string strParamFolderPath)
         {
-            // Control values are copied into SPECTScanParam and written to XML. GetCurrentScanType
-            // only runs after the file is written, so the stored eScanType is the ScanActivityType
-            // in effect before this save.
+            // Control values are copied into SPECTScanParam, and GetCurrentScanType works out the
+            // scan type from them before the file is written, so the stored eScanType agrees with
+            // the stored stop criteria.
             base.SaveActivityParam(strParamFolderPath);
             string FileName = Path.Combine(strParamFolderPath, ActivityUID + ".xml");
             mainScanParamCtrl.AcqMain.GetParams(ref SPECTScanParam.locationScanParam, ref SPECTScanParam.detectorImageParam, ref SPECTScanParam.tomoStopCriteria);
@@ -372,8 +372,8 @@ namespace AlneLor.Activity
             otherControl.GetTomoScanParams(ref SPECTScanParam.tomoStopCriteria);
             advanceSettingControl.GetParams(ref SPECTScanParam.genenralScanParam);
             SPECTScanParam.genenralScanParam.eScanType = ScanActivityType;
-            NovelTools.CreateXml(FileName, SPECTScanParam);
             GetCurrentScanType();
+            NovelTools.CreateXml(FileName, SPECTScanParam);
             return true;
         }
 

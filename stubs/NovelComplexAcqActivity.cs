@@ -93,11 +93,12 @@ namespace NovelComplexAcqActivity
         protected NovelSPECTScanWidget _SPECTScanWidget = new NovelSPECTScanWidget();
         protected NmScanEntireProtoParam _CurrentScanParam;
         protected NovelCTScanParam CTParam;
-        protected ulong imdUID;
 
         /// <summary>
-        /// Acquisition counters, shown by the host while the scan runs.
+        /// The last command id sent, with which the host matches the replies, and the acquisition
+        /// counters, shown by the host while the scan runs.
         /// </summary>
+        public ulong imdUID;
         public DateTime _AcqStartTime;
         public double m_dTotalGammaCount_det1;
         public double m_dTotalGammaCount_det2;

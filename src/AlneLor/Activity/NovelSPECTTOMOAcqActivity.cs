@@ -114,7 +114,7 @@ namespace AlneLor.Activity
 
                 SetTitle("SPECTTOMO采集");
                 UpdateCommandState("ScanFinish", eSPECTScanWidgetCommandState.Disbale);
-                UpdateCommandState("AutoRefeshImage", eSPECTScanWidgetCommandState.Normal);
+                UpdateCommandState("AutoRefreshImageCommand", eSPECTScanWidgetCommandState.Normal);
 
             }
             return nResult;

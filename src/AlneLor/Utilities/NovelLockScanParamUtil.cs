@@ -157,6 +157,11 @@ namespace AlneLor.Utilities
                 entireParam.StropCriteria = new NmScanStopCriteria();
             }
 
+            if (entireParam.ScanLocationParam == null)
+            {
+                entireParam.ScanLocationParam = new NmScanLocationParam();
+            }
+
             var manager = NovelConfigurationManager.NovelConfigurationManager.instance();
 
             // Screen values are multiplied by 10 before sending. For example, a start of 50 is
@@ -166,8 +171,10 @@ namespace AlneLor.Utilities
             entireParam.StropCriteria.NTableScanSpeedWB = Convert.ToInt32(showParam.ScanSpeed) * 10;
 
 
-            entireParam.ScanLocationParam.NPatientOrienType = Convert.ToInt64(showParam.PatientOrientation);
-            entireParam.ScanLocationParam.NPatientPosType = Convert.ToInt64(showParam.PatientPosition);
+            // Each ID's number is its place in the matching ...Show list, which follows the order of
+            // the enum above.
+            entireParam.ScanLocationParam.NPatientOrienType = showParam.PatientOrientationShow.FindIndex(item => item.ID == showParam.PatientOrientation);
+            entireParam.ScanLocationParam.NPatientPosType = showParam.PatientPositionShow.FindIndex(item => item.ID == showParam.PatientPosition);
 
 
             //图像布局
@@ -220,7 +227,7 @@ namespace AlneLor.Utilities
 
             entireParam.StropCriteria.NScanTimeStepWB = Convert.ToInt64(showParam.StepShootTime);
 
-            entireParam.ScanLocationParam.NDetectorMode = Convert.ToInt64(showParam.DetectorMode);
+            entireParam.ScanLocationParam.NDetectorMode = showParam.DetectorModeShow.FindIndex(item => item.ID == showParam.DetectorMode);
             entireParam.ScanLocationParam.DStartingAngle = Convert.ToDouble(showParam.StartingAngle);
 
             return entireParam;

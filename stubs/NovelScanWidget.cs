@@ -86,17 +86,19 @@ namespace NovelSPECTScanImageControllerNS
 
         private readonly List<CTScanScope> ctScanScopes = new List<CTScanScope>();
         private double spectScanScopeX;
-        private double spectScanScopeY;
 
         public int CTScanScopeCount
         {
             get { return ctScanScopes.Count; }
         }
 
+        /// <summary>
+        /// The SPECT scope moves along the bed only, so y is always 0.
+        /// </summary>
         public void GetSPECTScanScopeInBedScale(ref double x, ref double y)
         {
             x = spectScanScopeX;
-            y = spectScanScopeY;
+            y = 0;
         }
 
         public void SetSPECTScanScopeInBedScale(double x)

@@ -22,10 +22,12 @@ namespace AlneLor.Tests
         {
             var host = new TestHost();
             host.Activity.IsNeedCTScan = true;
+            host.Other.DetAutoReset = true;
 
             Lock(host);
 
             Assert.False(host.Activity.IsNeedCTScan);
+            Assert.True(host.Activity.SPECTScanParam.tomoStopCriteria.bDetAutoReset);
             Assert.Equal(NovelSPECTTOMOAcqActivity.LockScanParamMessageID, host.Messages.Single().sMessageID);
             Assert.Null(host.Activity.cTScanCtrl.NovelCTProtocol.CurrentNMScanParam);
         }

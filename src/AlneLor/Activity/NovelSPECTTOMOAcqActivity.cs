@@ -450,6 +450,7 @@ namespace AlneLor.Activity
             SPECTScanParam.genenralScanParam.eScanType = ScanActivityType;
             mainScanParamCtrl.AcqMain.GetParams(ref SPECTScanParam.locationScanParam, ref SPECTScanParam.detectorImageParam, ref SPECTScanParam.tomoStopCriteria);
             otherControl.GetParams(ref SPECTScanParam.locationScanParam, ref SPECTScanParam.detectorImageParam);
+            otherControl.GetTomoScanParams(ref SPECTScanParam.tomoStopCriteria);
             advanceSettingControl.GetParams(ref SPECTScanParam.genenralScanParam);
             GetCurrentScanType();
             cTScanCtrl.NovelCTProtocol.GetParams(ref CTParam);

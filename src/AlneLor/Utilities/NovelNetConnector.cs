@@ -26,29 +26,33 @@ namespace AlneLor.Utilities
 
             var error = NetworkConnection.Connect(servername, networkpath, loginuser, loginpassword);
 
-            // Only the success code creates the file. Any other code is just printed as its
-            // number.
-            if (error == (int)ERROR_ID.ERROR_SUCCESS)
+            try
             {
-                //在目录中创建文件
-                //如果文件存在则打开，如果不存在创建
-                FileStream fs = new FileStream(networkpath + @"//ConnectSuccess.txt", FileMode.OpenOrCreate);
-                using (StreamWriter sw = new StreamWriter(fs))
+                // Only the success code creates the file. Any other code is just printed as its
+                // number.
+                if (error == (int)ERROR_ID.ERROR_SUCCESS)
                 {
-                    sw.WriteLine("网络连接成功");
-                    sw.Flush();
-                    sw.Close();
+                    //在目录中创建文件
+                    //如果文件存在则打开，如果不存在创建
+                    FileStream fs = new FileStream(networkpath + @"//ConnectSuccess.txt", FileMode.OpenOrCreate);
+                    using (StreamWriter sw = new StreamWriter(fs))
+                    {
+                        sw.WriteLine("网络连接成功");
+                        sw.Flush();
+                        sw.Close();
+                    }
+                    fs.Close();
                 }
-                fs.Close();
+                else
+                {
+                    Console.WriteLine(error.ToString());
+                }
             }
-            else
+            finally
             {
-                Console.WriteLine(error.ToString());
+                // This runs after both branches, and also when opening or writing the file throws.
+                NetworkConnection.Disconnect(networkpath);
             }
-
-            // This runs after both branches, but it is not reached if opening or writing the file
-            // throws.
-            NetworkConnection.Disconnect(networkpath);
 
         }
 

@@ -15,12 +15,10 @@ using NovelSPECTAcqParamControl.Other;
 using System;
 using System.IO;
 using System.Windows;
-using System.Windows.Controls;
-using System.Windows.Threading;
 using NovelSPECTScanGeneralControl;
 using NovelImageObjectNS;
 using NovelDBDefine.DTO.Scan;
-using NovelImageControllerNS;
+using NovelSPECTScanImageControllerNS;
 using Google.Protobuf;
 using RENVORA.Mcsf.SPECTCore.Acquisition.Param;
 
@@ -35,10 +33,6 @@ namespace AlneLor.Activity
     {
         public class NovelTOMOAcqCommandDefine
         {
-            public NovelTOMOAcqCommandDefine()
-            {
-
-            }
             public static string TOMOStartAcqCommand = "TOMOStartAcqCommand";
         }
         /// <summary>
@@ -176,15 +170,15 @@ namespace AlneLor.Activity
             // Both branches copy a scope moved on one scout image to the other scout images. The
             // controller that raised the event is skipped so its own position is not written back
             // to it.
-            switch ((int)imageChangedEventType)
+            switch (imageChangedEventType)
             {
-                case (int)eImageChangedEventType.ActiveDrawingObjectChangedEventType:
+                case eImageChangedEventType.ActiveDrawingObjectChangedEventType:
                     {
                         // Only the first panel's two scout images are synced here, and only when
                         // the CT location model is on. Only the X bed position is passed on.
                         if (mainScanParamCtrl.AcqMain.AcqCTSet.CTLocationModel)
                         {
-                            NovelSPECTScanImageControllerNS.NovelSPECTScanImageController controller = imageController as NovelSPECTScanImageControllerNS.NovelSPECTScanImageController;
+                            NovelSPECTScanImageController controller = imageController as NovelSPECTScanImageController;
                             if (controller != null)
                             {
                                 double XPosDImageToBed = 0, YPosDImageToBed = 0;
@@ -201,9 +195,9 @@ namespace AlneLor.Activity
                         }
                         break;
                     }
-                case (int)eImageChangedEventType.DrawingObjectChangedEventType:
+                case eImageChangedEventType.DrawingObjectChangedEventType:
                     {
-                        NovelSPECTScanImageControllerNS.NovelSPECTScanImageController controller = imageController as NovelSPECTScanImageControllerNS.NovelSPECTScanImageController;
+                        NovelSPECTScanImageController controller = imageController as NovelSPECTScanImageController;
                         if (controller != null)
                         {
                             double XPosDImageToBed = 0, YPosDImageToBed = 0;
@@ -250,7 +244,6 @@ namespace AlneLor.Activity
             }
         }
 
-        private string position { get; set; }
         public override void OnReceiveBusMessage(string messageID, BusMessage message)
         {
             base.OnReceiveBusMessage(messageID, message);
@@ -275,51 +268,27 @@ namespace AlneLor.Activity
                             {
                                 // Round-trip format ("r") keeps every digit of the position when
                                 // it is converted to text and back to double.
-                                position = item.FPosition.ToString("r");
-                                if (position != null)
-                                {
-                                    mainScanParamCtrl.AcqMain.AcqPositionModel.X1 = Convert.ToDouble(position);
-                                }
+                                mainScanParamCtrl.AcqMain.AcqPositionModel.X1 = Convert.ToDouble(item.FPosition.ToString("r"));
                             }
                             if (item.EAxis.Equals(MotionAxis.ZDet1))
                             {
-                                position = item.FPosition.ToString("r");
-                                if (position != null)
-                                {
-                                    mainScanParamCtrl.AcqMain.AcqPositionModel.Y1 = Convert.ToDouble(position);
-                                }
+                                mainScanParamCtrl.AcqMain.AcqPositionModel.Y1 = Convert.ToDouble(item.FPosition.ToString("r"));
                             }
                             if (item.EAxis.Equals(MotionAxis.YDet2))
                             {
-                                position = item.FPosition.ToString("r");
-                                if (position != null)
-                                {
-                                    mainScanParamCtrl.AcqMain.AcqPositionModel.X2 = Convert.ToDouble(position);
-                                }
+                                mainScanParamCtrl.AcqMain.AcqPositionModel.X2 = Convert.ToDouble(item.FPosition.ToString("r"));
                             }
                             if (item.EAxis.Equals(MotionAxis.ZDet2))
                             {
-                                position = item.FPosition.ToString("r");
-                                if (position != null)
-                                {
-                                    mainScanParamCtrl.AcqMain.AcqPositionModel.Y2 = Convert.ToDouble(position);
-                                }
+                                mainScanParamCtrl.AcqMain.AcqPositionModel.Y2 = Convert.ToDouble(item.FPosition.ToString("r"));
                             }
                             if (item.EAxis.Equals(MotionAxis.BetDet1))
                             {
-                                position = item.FPosition.ToString("r");
-                                if (position != null)
-                                {
-                                    mainScanParamCtrl.AcqMain.AcqPositionModel.A1 = Convert.ToDouble(position);
-                                }
+                                mainScanParamCtrl.AcqMain.AcqPositionModel.A1 = Convert.ToDouble(item.FPosition.ToString("r"));
                             }
                             if (item.EAxis.Equals(MotionAxis.BetDet2))
                             {
-                                position = item.FPosition.ToString("r");
-                                if (position != null)
-                                {
-                                    mainScanParamCtrl.AcqMain.AcqPositionModel.A2 = Convert.ToDouble(position);
-                                }
+                                mainScanParamCtrl.AcqMain.AcqPositionModel.A2 = Convert.ToDouble(item.FPosition.ToString("r"));
                             }
                             // Invoke blocks the bus thread until the UI thread has pushed the
                             // position. It runs once per axis entry, so a message with six axes
@@ -551,7 +520,7 @@ namespace AlneLor.Activity
                             {
                                 if (mainScanParamCtrl.AcqMain.AcqCTSet.CTEnable && IsTurnToCT == true)
                                 {
-                                    ((DispatcherObject)this._SPECTScanWidget).Dispatcher.Invoke(() =>
+                                    this._SPECTScanWidget.Dispatcher.Invoke(() =>
                                     {
                                         OnStartCTScanWorkflowCommand();
                                         NovelLog.WriteLog(Log4NetLevel.Info, "NovelMedicalStation", nameof(AlneLor), "OnStartCTScanWorkflowCommand: {0}", DateTime.Now);
@@ -796,9 +765,9 @@ namespace AlneLor.Activity
             EnterCTMode();
             if (this._SPECTScanWidget.CTMode && !IsCTScanFirst)
             {
-                var scoutiamge = ((NovelImageController)this._SPECTScanWidget.GetSPECTScanImagePanelAt(0).GetScoutImageController(0)).GetDrawingObject() as NovelInstance;
+                var scoutImage = this._SPECTScanWidget.GetSPECTScanImagePanelAt(0).GetScoutImageController(0).GetDrawingObject() as NovelInstance;
                 this._SPECTScanWidget.GetCTImagePanel().IsHeadFirst = mainScanParamCtrl.AcqMain.AcqPositionModel.PatientOrientationType == "0";
-                this._SPECTScanWidget.GetCTImagePanel().UpdateScoutImage(scoutiamge);
+                this._SPECTScanWidget.GetCTImagePanel().UpdateScoutImage(scoutImage);
                 cTScanCtrl.NovelCTProtocol.InitCTScanScope(this._SPECTScanWidget);
             }
         }

@@ -10,7 +10,7 @@ namespace AlneLor.Data
     /// the old one. Each choice list (the ...Show members and CollimatorTypeName) pairs with a
     /// string property that holds the ID of the chosen entry, not its display text.
     /// </summary>
-    public  class NovelDataContext : System.ComponentModel.INotifyPropertyChanged
+    public  class NovelDataContext : INotifyPropertyChanged
     {
         #region static function
 
@@ -30,7 +30,7 @@ namespace AlneLor.Data
         /// Raised synchronously from each setter, on whatever thread made the assignment. Handlers
         /// already see the new value stored in the field.
         /// </summary>
-        public event System.ComponentModel.PropertyChangedEventHandler PropertyChanged;
+        public event PropertyChangedEventHandler PropertyChanged;
 
         // 初始化
         private NovelDataContext()
@@ -84,14 +84,14 @@ namespace AlneLor.Data
             // Each entry pairs a display Name with an ID. The property paired with the list stores
             // the ID, so a default must equal one of the IDs added here.
             collimatorTypeName = new List<NovelComboBoxDisplay>();
-            NovelComboBoxDisplay CollimatorTypeName = new NovelComboBoxDisplay();
-            CollimatorTypeName.Name = "LEHR";
-            CollimatorTypeName.ID = "PARA";
-            collimatorTypeName.Add(CollimatorTypeName);
-            CollimatorTypeName= new NovelComboBoxDisplay();
-            CollimatorTypeName.Name = "LEGP";
-            CollimatorTypeName.ID = "PINH";
-            collimatorTypeName.Add(CollimatorTypeName);
+            NovelComboBoxDisplay collimatorItem = new NovelComboBoxDisplay();
+            collimatorItem.Name = "LEHR";
+            collimatorItem.ID = "PARA";
+            collimatorTypeName.Add(collimatorItem);
+            collimatorItem = new NovelComboBoxDisplay();
+            collimatorItem.Name = "LEGP";
+            collimatorItem.ID = "PINH";
+            collimatorTypeName.Add(collimatorItem);
             // Sets the field directly, so no CollimatorType notification is raised. Nobody can
             // have subscribed during construction, so this has the same effect as the setter. The
             // default is the ID of the first entry.

@@ -1,4 +1,3 @@
-using NovelConfigurationManager;
 using AlneLor.Data;
 using System;
 using RENVORA.Mcsf.SPECTCore.Acquisition.Param;
@@ -127,10 +126,10 @@ namespace AlneLor.Utilities
             entireParam.DetImageParam.BUseFloodCorr = showParam.UniformityCorrectionUesd;
 
             //矩阵大小
-            var mt = Convert.ToInt64(showParam.MatrixSize);
+            var matrixID = Convert.ToInt64(showParam.MatrixSize);
 
             // Any other matrix value leaves NMatrixX and NMatrixY at the protobuf default of 0.
-            switch (mt)
+            switch (matrixID)
             {
                 case 0: //256×512
                     entireParam.DetImageParam.NMatrixX = 256;
@@ -201,25 +200,25 @@ namespace AlneLor.Utilities
 
 
             //极限扫描范围
-            var sl1 = Math.Abs(entireParam.StropCriteria.NStartScanWB - entireParam.StropCriteria.NStopScanWB);
+            var scan_range = Math.Abs(entireParam.StropCriteria.NStartScanWB - entireParam.StropCriteria.NStopScanWB);
 
             // The FOV count is the ceiling of (range + overlap) / (FOV - overlap). With FOV 400
             // and overlap 50, a range of 1000 gives 1050 / 350 = 3. A range of 1100 gives 1150 /
             // 350 = 3 remainder 100, so the count is rounded up to 4.
             var scan_fov = manager.getDetFOV(); //扫描域长度            
-            var overlape_length = manager.getOverlapBetween2FOV(); //扫描域重叠区长度            
-            var actul_fov = scan_fov - overlape_length;
+            var overlap_length = manager.getOverlapBetween2FOV(); //扫描域重叠区长度            
+            var actual_fov = scan_fov - overlap_length;
 
             //FOV张数=扫描域总长度/病人可移动范围
-            var fovcounter = (sl1 + overlape_length) / actul_fov;
+            var fovcounter = (scan_range + overlap_length) / actual_fov;
 
-            if ((sl1 + overlape_length) % actul_fov > 0)
+            if ((scan_range + overlap_length) % actual_fov > 0)
             {
                 fovcounter++;
             }
 
             entireParam.StropCriteria.NNumberOfFOVWB = Convert.ToInt32(fovcounter);
-            entireParam.StropCriteria.NOverlapPixels4FOVs = Convert.ToInt32(overlape_length);
+            entireParam.StropCriteria.NOverlapPixels4FOVs = Convert.ToInt32(overlap_length);
 
 
             // The vertical margin is always 100, whatever the matrix or layout.
